@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+public class _Track : MonoBehaviour
+{
+
+	public enum rot
+	{
+		straight,
+		left,
+		right,
+		back
+	}
+
+	public Transform _endAttachPoint;
+
+	public Transform[] coinPositions;
+
+	public List<Transform> myCoinLists;
+
+	private Animator ani;
+
+	public rot myRotValue;
+
+	// Start is called before the first frame update
+	void Start()
+	{
+		ani = GetComponent<Animator>();
+	}
+
+	public void OnTrackSpawn()
+	{
+		ani.Play("TrackSpawn");
+	}
+
+	public void OnTrackDeSpawn()
+	{
+		ani.Play("TrackDespawn");
+	}
+
+	public void Destroy()
+	{
+		Destroy(transform.gameObject);
+	}
+}
+
+
+#if UNITY_EDITOR
+[CustomEditor(typeof(_Track))]
+[CanEditMultipleObjects]
+public class _TrackEditor : Editor
+{
+	private _Track trackOpject;
+
+	private void OnEnable()
+	{
+		trackOpject = target as _Track;
+	}
+
+	public override void OnInspectorGUI() // 커스텀한 인스펙터 창을 그리는 함수
+	{
+		serializedObject.Update(); // 직렬화된 객체의 갱신(Inspector 창 갱신)
+		this.DrawDefaultInspector(); // Inspector 창의 Default를 그대로 출력
+
+		if (GUILayout.Button("Update Coin Position"))
+		{
+			trackOpject.myCoinLists.Clear();
+			for (int i = 0; i < trackOpject.coinPositions.Length; i++)
+			{
+				trackOpject.myCoinLists.Add(trackOpject.coinPositions[i]);
+			}
+		}
+	}
+}
+#endif
