@@ -1,7 +1,5 @@
 using UnityEngine;
 using SimpleSQL;
-using Qualaria.DB;
-using AssemblyCSharp;
 using Boomlagoon.JSON;
 using UnityEngine.UI;
 

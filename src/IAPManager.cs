@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using Boomlagoon.JSON;
 /// <summary>
 /// Purchase flow: a Buy method chooses which loading panel to show, the store calls

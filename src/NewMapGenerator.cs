@@ -108,9 +108,8 @@ public class NewMapGenerator : MonoBehaviour
                 EZ_PoolManager.Spawn(despawnParticle.transform , beforeTrack.transform.position , Quaternion.identity);
             }
 
-            // This runs before beforebeforeTrack is shifted below, but its first despawn happens
-            // in this same call, so it acts on the piece being retired now.
-            StartCoroutine(StartDespawnCoin());
+            // The piece being retired is handed over before beforebeforeTrack is shifted below.
+            StartCoroutine(StartDespawnCoin(beforebeforeTrack));
             if (beforeTrack != null)
             {
                 // The shift must go oldest first; assigning beforeTrack before this line would
@@ -154,13 +153,13 @@ public class NewMapGenerator : MonoBehaviour
     }
 
     public Transform despawnParticle;
-    public IEnumerator StartDespawnCoin()
+    public IEnumerator StartDespawnCoin(_Track oldTrack)
     {
-        if (beforebeforeTrack != null)
+        if (oldTrack != null)
         {
-            for (int i = 0; i < beforebeforeTrack.myCoinLists.Count; i++)
+            for (int i = 0; i < oldTrack.myCoinLists.Count; i++)
             {
-                EZ_PoolManager.Despawn(beforebeforeTrack.myCoinLists[i].transform);
+                EZ_PoolManager.Despawn(oldTrack.myCoinLists[i].transform);
                 yield return null;
             }
         }

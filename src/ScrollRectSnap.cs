@@ -321,9 +321,8 @@ public class ScrollRectSnap : MonoBehaviour
 
     public void WinNewCar(int num)
     {
-        // Unlike the other unlock paths, the cached JSON is not rebuilt here, so the saved string
-        // does not include this car.
         GameManager.ChrArray[num] = true;
+        DBManager.chrArrayJson.Add("chr" + num, true);
         DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
     }
 }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Percent.Constant;
-using Percent.Manager;
 
 namespace Percent.View
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityStandardAssets.Vehicles.Car;
-using UnityStandardAssets.CrossPlatformInput;
 
 namespace UnityStandardAssets.Vehicles.Car
 {

@@ -1,0 +1,54 @@
+// The start: plays the Unity player's part. It loads Loading, runs frames and reads one command a
+// line: "<object> <method> [argument]" sends the method as a UI button or an animation event would
+// ("<object> SetActive true|false" shows or hides an object), "wait <seconds>" lets time pass.
+// After each command it prints the screen; the end of input quits.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        ReceiptServer.Start();
+        SceneManager.LoadScene("Loading");
+        Engine.Frame();
+        Console.WriteLine(Screen());
+        for (string line; (line = Console.ReadLine()) != null;)
+        {
+            Console.WriteLine(Command(line));
+        }
+        Engine.Quit();
+        ReceiptServer.Stop();
+    }
+
+    /// <summary>Runs one typed command and returns the screen after it.</summary>
+    public static string Command(string line)
+    {
+        string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return Screen();
+        if (words[0] == "wait")
+        {
+            Engine.Run(float.Parse(words.Length > 1 ? words[1] : "1", System.Globalization.CultureInfo.InvariantCulture));
+            return Screen();
+        }
+        GameObject target = Engine.FindAny(words[0]);
+        if (target == null || words.Length < 2) return "No object or method: " + line;
+        if (words[1] == "SetActive") target.SetActive(words.Length > 2 && bool.Parse(words[2]));
+        else target.SendMessage(words[1], words.Length > 2 ? words[2] : null);
+        Engine.Frame();
+        return Screen();
+    }
+
+    /// <summary>The active scene, the gold, and the texts and buttons that are showing.</summary>
+    public static string Screen()
+    {
+        GameObject[] showing = Engine.objects.Where(g => g.activeInHierarchy).ToArray();
+        return "== " + SceneManager.GetActiveScene().name + " | gold " + (int)GameManager.Gold + "\n"
+            + string.Concat(showing.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.text != "").Select(t => "  " + t.name + ": " + t.text + "\n"))
+            + "  buttons:" + string.Concat(showing.Where(g => g.GetComponent<Button>() != null).Select(g => " [" + g.name + "]"));
+    }
+}

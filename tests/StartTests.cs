@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class StartTests
+{
+    [Fact]
+    public void LoadingOpensMainAfterThreeSecondsAndMainReadsTheSave()
+    {
+        Start();
+        Engine.Run(2.9f);
+        Assert.Equal("Loading", Scene);
+        Engine.Run(0.2f);
+        Assert.Equal("Main", Scene);
+        Assert.True(GameManager.ChrArray[0]);
+        Assert.False(GameManager.ChrArray[1]);
+        Assert.Equal(30, Manager._changeSpdValue.Length);
+        Assert.Equal(10.2f, Manager._changeSpdValue[1], 3);
+        Assert.True(Find<UIMapBtnInfo>("Stage0").CanPlay);
+        Assert.False(Find<UIMapBtnInfo>("Stage1").CanPlay);
+        Assert.True(SoundManager.SoundInstance.bgmAudio.isPlaying);
+
+        GameManager.Gold = 777;
+        Manager.ChrNum = 4;
+        DBManager.Instance.SavePlayerData(777, 0, DBManager.chrArrayJson.ToString(), 0, 4);
+        Main(Save);
+        Assert.Equal(777, (int)GameManager.Gold);
+        Assert.Equal(4, Manager.ChrNum);
+    }
+}
