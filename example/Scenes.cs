@@ -136,7 +136,7 @@ public static class Scenes
         maps.normalPanels = lists[1].ToArray();
         maps.hardPanels = lists[2].ToArray();
 
-        // Meter map selector: ten maps 300 apart, snapping to the centre.
+        // Meter map selector: ten maps 150 apart, snapping to the centre; the loop turns within 800.
         MapScrollRect meter = Add<MapScrollRect>("MeterMapSelector", canvas, 0, 600);
         meter.center = (RectTransform)Go("MeterCenter", meter.transform).transform;
         meter.panel = (RectTransform)Go("MeterPanel", meter.transform).transform;
@@ -144,7 +144,7 @@ public static class Scenes
         meter._mapStatsList = new MapStats[MeterMapCount];
         for (int i = 0; i < MeterMapCount; i++)
         {
-            meter._MapList[i] = Add<Image>("MeterMap" + i, meter.panel, 300 * i);
+            meter._MapList[i] = Add<Image>("MeterMap" + i, meter.panel, 150 * i);
             MapStats stats = meter._MapList[i].gameObject.AddComponent<MapStats>();
             stats.name = "Map " + i;
             stats.Lv = i;
@@ -157,7 +157,7 @@ public static class Scenes
         meter._startBtn = Add<Button>("MeterStartBtn", meter.transform);
         meter._lockBtn = Add<Image>("MeterLock", meter.transform);
 
-        // Garage: thirty cars 200 apart; car 1 is the promo car, the last the coin car.
+        // Garage: thirty cars 50 apart; car 1 is the promo car, the last the coin car.
         ScrollRectSnap garage = Hidden(Go("Garage", canvas)).AddComponent<ScrollRectSnap>();
         garage.center = (RectTransform)Go("GarageCenter", garage.transform).transform;
         garage.panel = (RectTransform)Go("GaragePanel", garage.transform).transform;
@@ -165,7 +165,7 @@ public static class Scenes
         garage.itemCarList = new ShopCarInformation[CarCount];
         for (int i = 0; i < CarCount; i++)
         {
-            garage.bttn[i] = Add<Button>("CarBtn" + i, garage.panel, 200 * i);
+            garage.bttn[i] = Add<Button>("CarBtn" + i, garage.panel, 50 * i);
             ShopCarInformation car = garage.bttn[i].gameObject.AddComponent<ShopCarInformation>();
             car.name = "Car " + i;
             car.type = CarTypes[i % 3];
@@ -268,10 +268,10 @@ public static class Scenes
         car.tag = "Player";
         car.layer = LayerMask.NameToLayer("Player");
         car.AddComponent<Rigidbody>();
-        car.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
+        car.AddComponent<BoxCollider>().size = new Vector3(2, 5, 4);
         car.AddComponent<Body>().skidname = "Skid";
         car.AddComponent<_PlayerMove>();
-        GameObject body = Go("PlayerBody", car.transform, 0, -2);
+        GameObject body = Go("PlayerBody", car.transform);
         body.layer = LayerMask.NameToLayer("PlayerBody");
         body.AddComponent<BoxCollider>().size = new Vector3(8, 6, 8);
 

@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+using static Play;
+
+public class ShopTests
+{
+    [Fact]
+    public void UnpaidPurchaseFailsAndTheLoadingStateClears()
+    {
+        Main();
+        Do("IapManager Buy5000CRYSTAL");
+        Assert.False(Shown("CoinsLoading"));
+        Assert.Equal(0, (int)GameManager.Gold);
+        Assert.Empty(StandInStore.pending);
+
+        Do("IapManager RestorePurchases");
+        Assert.False(Shown("CoinCarLoading"));
+    }
+
+    [Fact]
+    public void PaidPurchasesValidatedTrueGrantGoldOrTheCoinCar()
+    {
+        Main();
+        Do("Garage SetActive true");
+        foreach (var (method, product) in new[] { ("Buy5000CRYSTAL", "roadstar_1"), ("Buy15000CRYSTAL", "roadstar_2"), ("Buy33000CRYSTAL", "roadstar_3") })
+        {
+            StandInStore.MarkPaid(product);
+            Do("IapManager " + method);
+            Assert.True(Shown("CoinsLoading"));
+            Until(() => !Shown("CoinsLoading"));
+        }
+        Assert.Equal(53000, (int)GameManager.Gold);
+        Assert.True(Shown("PurchaseSuccess"));
+
+        StandInStore.MarkPaid("roadstar_4");
+        Do("IapManager BuyCoinCAR");
+        Until(() => !Shown("CoinCarLoading"));
+        Engine.Frame();
+        Assert.True(Find<ShopCarInformation>("CarBtn29").isBought);
+        Assert.Empty(StandInStore.pending);
+        Main(Save);
+        Assert.True(GameManager.ChrArray[29]);
+    }
+
+    [Fact]
+    public void ReceiptAnsweredFalseIsClosedWithoutRewardAndNoReplyStaysPending()
+    {
+        Main();
+        var forged = new Product("roadstar_1") { receipt = StandInStore.Receipt("roadstar_1", "not-issued-by-the-store") };
+        StandInStore.pending.Add(forged);
+        _UIManager.Instance.InappCallBackCoins(true);
+        IapManager.Instance.ProcessPurchase(new PurchaseEventArgs(forged));
+        Until(() => !Shown("CoinsLoading"));
+        Assert.DoesNotContain(forged, StandInStore.pending);
+        Assert.Equal(0, (int)GameManager.Gold);
+
+        ReceiptServer.Stop();
+        try
+        {
+            StandInStore.MarkPaid("roadstar_2");
+            Do("IapManager Buy15000CRYSTAL");
+            Until(() => !Shown("CoinsLoading"));
+            Assert.Single(StandInStore.pending);
+            Assert.Equal(0, (int)GameManager.Gold);
+        }
+        finally { ReceiptServer.Start(); }
+    }
+}
