@@ -10,7 +10,7 @@ public class GarageTests
     [Fact]
     public void GarageShowsOwnedAndHiddenCarsAndGoPlaySavesTheChoice()
     {
-        Main();
+        ToMain();
         GameManager.ChrArray[2] = true;
         Do("Garage SetActive true");
         Assert.Equal("2 / 30", Text("CarCount"));
@@ -39,7 +39,7 @@ public class GarageTests
         Assert.True(Shown("PlayBtn"));
         Do("Garage GoPlay");
 
-        Main(Save);
+        ToMain(Save);
         Assert.Equal(2, Manager.ChrNum);
         GameObject menuCar = Find<MainBodySpawnManager>("MenuCar").currentBody;
         Assert.Equal("Car2(Clone)", menuCar.name);
@@ -51,14 +51,14 @@ public class GarageTests
     [Fact]
     public void PromoAndWonCarsAreUnlockedAndSaved()
     {
-        Main();
+        ToMain();
         Do("Garage SetActive true");
         Do("Garage WinFBCar");
         Assert.True(Find<ShopCarInformation>("CarBtn1").isBought);
         Assert.Equal("2 / 30", Text("CarCount"));
         Find<ScrollRectSnap>("Garage").WinNewCar(7);
 
-        Main(Save);
+        ToMain(Save);
         Assert.True(GameManager.ChrArray[1]);
         Assert.True(GameManager.ChrArray[7]);
     }
@@ -66,7 +66,7 @@ public class GarageTests
     [Fact]
     public void DrawNeedsAndTakesThousandGoldAndSavesTheDrawnCar()
     {
-        Main();
+        ToMain();
         GameManager.Gold = 999;
         Do("Gacha GachaGetCarAnima");
         Assert.False(Shown("DrawBtn"));
@@ -84,7 +84,7 @@ public class GarageTests
         int car = Manager.ChrNum;
         Assert.Equal("Car " + car, Text("DrawnName"));
 
-        Main(Save);
+        ToMain(Save);
         Assert.Equal(car, Manager.ChrNum);
         Assert.True(GameManager.ChrArray[car]);
         Assert.Equal(500, (int)GameManager.Gold);
@@ -93,7 +93,7 @@ public class GarageTests
     [Fact]
     public void DrawsComeFromTheThirdCarToTheOneBeforeTheLast()
     {
-        Main();
+        ToMain();
         var drawn = new HashSet<int>();
         for (int i = 0; i < 300; i++)
         {

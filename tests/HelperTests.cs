@@ -41,7 +41,7 @@ public class HelperTests
     [Fact]
     public void MenuHelpersKeepObjectsSlideThePromotionListAndRemoveTimedObjects()
     {
-        Main();
+        ToMain();
         Assert.NotNull(Engine.FindAny("SceneChangeManager"));
         Do("CrossPromotion Show");
         Assert.Equal(new Vector2(0, 1), Find<ScrollRect>("PromoList").normalizedPosition);

@@ -35,7 +35,7 @@ public static class Play
         Engine.Frame();
     }
 
-    public static void Main(string save = null)
+    public static void ToMain(string save = null)
     {
         Start(save);
         Engine.Run(3.1f);
@@ -45,7 +45,7 @@ public static class Play
     /// <summary>Into the race through the stage select, as a player would.</summary>
     public static void Race(int stage)
     {
-        Main();
+        ToMain();
         Do("MapSelectPanel SetClicked " + stage / 12);
         Find<UIMapBtnInfo>("Stage" + stage).CanPlay = true;
         Do("Stage" + stage + " GoPlay");

@@ -53,7 +53,7 @@ public class RaceTests
     [Fact]
     public void GoldLabelMovesLeftWithMoreDigits()
     {
-        Main();
+        ToMain();
         foreach (var (gold, x) in new[] { (5, 50f), (50, 42f), (500, 36f), (5000, 24f), (50000, 16f), (-5, 16f) })
         {
             GameManager.Gold = gold;
@@ -151,14 +151,14 @@ public class RaceTests
         Until(() => Time.timeScale == 1);
         Assert.Equal(gold + 100, (int)GameManager.Gold);
         Assert.Equal(2, Find<Percent.Event.PercentTracker>("ADSManager").seeAdsReward);
-        Main(Save);
+        ToMain(Save);
         Assert.Equal(gold + 100, (int)GameManager.Gold);
     }
 
     [Fact]
     public void InterstitialIsShownOnlyWhenCrossPromotionAllows()
     {
-        Main();
+        ToMain();
         var tracker = Find<Percent.Event.PercentTracker>("ADSManager");
         Do("CrossPromotion Show");
         Do("ADSManager ShowInterstitial");

@@ -8,7 +8,7 @@ public class ShopTests
     [Fact]
     public void UnpaidPurchaseFailsAndTheLoadingStateClears()
     {
-        Main();
+        ToMain();
         Do("IapManager Buy5000CRYSTAL");
         Assert.False(Shown("CoinsLoading"));
         Assert.Equal(0, (int)GameManager.Gold);
@@ -21,7 +21,7 @@ public class ShopTests
     [Fact]
     public void PaidPurchasesValidatedTrueGrantGoldOrTheCoinCar()
     {
-        Main();
+        ToMain();
         Do("Garage SetActive true");
         foreach (var (method, product) in new[] { ("Buy5000CRYSTAL", "roadstar_1"), ("Buy15000CRYSTAL", "roadstar_2"), ("Buy33000CRYSTAL", "roadstar_3") })
         {
@@ -39,14 +39,14 @@ public class ShopTests
         Engine.Frame();
         Assert.True(Find<ShopCarInformation>("CarBtn29").isBought);
         Assert.Empty(StandInStore.pending);
-        Main(Save);
+        ToMain(Save);
         Assert.True(GameManager.ChrArray[29]);
     }
 
     [Fact]
     public void ReceiptAnsweredFalseIsClosedWithoutRewardAndNoReplyStaysPending()
     {
-        Main();
+        ToMain();
         var forged = new Product("roadstar_1") { receipt = StandInStore.Receipt("roadstar_1", "not-issued-by-the-store") };
         StandInStore.pending.Add(forged);
         _UIManager.Instance.InappCallBackCoins(true);

@@ -7,7 +7,7 @@ public class StageTests
     [Fact]
     public void TabFillsItsPanelsAndOnlyAPlayableStageOpensTheRace()
     {
-        Main();
+        ToMain();
         Assert.False(Shown("Stage0"));
         Do("MapSelectPanel SetClicked 0");
         Assert.True(Shown("Stage0"));
@@ -34,11 +34,11 @@ public class StageTests
     [Fact]
     public void AClearedStageUnlocksTheNextOneInItsOwnList()
     {
-        Main();
+        ToMain();
         Find<UIMapBtnInfo>("Stage0").StarCount = 3;
         DBManager.Instance.SavePlayerMapTable(0, 1, 5, 31.5f);
         DBManager.Instance.SavePlayerMapTable(11, 1, 2, 20f);
-        Main(Save);
+        ToMain(Save);
         Do("MapSelectPanel SetClicked 0");
         Assert.Equal("LAP 5  STAR 3  31.50  CLEAR", Text("Stage0Record"));
         Assert.True(Find<UIMapBtnInfo>("Stage1").CanPlay);
@@ -51,7 +51,7 @@ public class StageTests
     [Fact]
     public void RecordsUpTo34GoToPlaytableAndLaterOnesToPlaytable2()
     {
-        Main();
+        ToMain();
         DBManager db = DBManager.Instance;
         db.SavePlayerMapTable(34, 1, 4, 10f);
         db.SavePlayerMapTable(35, 1, 6, 12f);
@@ -64,7 +64,7 @@ public class StageTests
         Assert.Equal(36, DBManager.playtabledatas[35].mapid);
         Assert.Equal(0, DBManager.playtabledatas[35].canplay);
 
-        Main(Save);
+        ToMain(Save);
         Do("MapSelectPanel SetClicked 2");
         Assert.Equal("LAP 6  STAR 0  12.00  CLEAR", Text("Stage35Record"));
         Assert.Equal("LAP 4  STAR 0  10.00  CLEAR", Text("Stage34Record"));
@@ -73,7 +73,7 @@ public class StageTests
     [Fact]
     public void MeterSelectorSnapsLoopsAndFollowsUnlockedMapsOnly()
     {
-        Main();
+        ToMain();
         var panel = Find<RectTransform>("MeterPanel");
         Assert.Equal("0", Text("BeforeMeter"));
         Assert.Equal("200", Text("NextMeter"));

@@ -24,7 +24,7 @@ public class StartTests
         Assert.True(SoundManager.SoundInstance.bgmAudio.isPlaying);
 
         DBManager.Instance.SavePlayerData(777, 0, DBManager.chrArrayJson.ToString(), 0, 4);
-        Main(Save);
+        ToMain(Save);
         Assert.Equal(777, (int)GameManager.Gold);
         Assert.Equal(4, Manager.ChrNum);
     }
