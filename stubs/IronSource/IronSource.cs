@@ -26,10 +26,7 @@ public static class IronSourceAdUnits
     public const string BANNER = "banner";
 }
 
-public class IronSourcePlacement
-{
-    public string placementName = "DefaultRewardedVideo";
-}
+public class IronSourcePlacement { }
 
 public class IronSourceError { }
 
