@@ -74,7 +74,6 @@ public static class Scenes
         SoundManager soundManager = sound.AddComponent<SoundManager>();
         soundManager.bgmAudio = sound.AddComponent<AudioSource>();
         soundManager.effectAudio = Go("Effects", sound.transform).AddComponent<AudioSource>();
-        soundManager.bgmAudio.clip = new AudioClip { name = "BGM" };
         soundManager.getCarClip = new AudioClip { name = "GetCar" };
         soundManager.coinClip = new AudioClip { name = "Coin" };
         soundManager.buttonClip = new AudioClip { name = "Button" };

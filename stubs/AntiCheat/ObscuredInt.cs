@@ -14,8 +14,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.hidden ^ value.cryptoKey;
-        public override string ToString() => ((int)this).ToString();
     }
 }
-
-namespace CodeStage.AntiCheat { }

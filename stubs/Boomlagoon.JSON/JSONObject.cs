@@ -25,8 +25,8 @@ namespace Boomlagoon.JSON
             catch (System.InvalidOperationException) { return null; }
         }
 
-        public bool GetBoolean(string key) => values[key] is JsonElement e ? e.GetBoolean() : (bool)values[key];
-        public string GetString(string key) => values[key] is JsonElement e ? e.GetString() : (string)values[key];
+        public bool GetBoolean(string key) => ((JsonElement)values[key]).GetBoolean();
+        public string GetString(string key) => ((JsonElement)values[key]).GetString();
         public void Add(string key, object value) => values[key] = value;
         public void Clear() => values.Clear();
         public override string ToString() => JsonSerializer.Serialize(values);

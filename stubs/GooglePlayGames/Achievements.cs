@@ -3,8 +3,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace SA.Google.GMS.Games { }
-
 namespace SA.Google.GMS.Games.Achievements
 {
     public static class AchievementsClient

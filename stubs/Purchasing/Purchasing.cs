@@ -8,9 +8,9 @@ using System.Text.Json;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public static class GooglePlay
@@ -20,9 +20,8 @@ namespace UnityEngine.Purchasing
 
     public class IDs : IEnumerable
     {
-        readonly Dictionary<string, string> ids = new Dictionary<string, string>();
-        public void Add(string id, params string[] stores) { foreach (string s in stores) ids[s] = id; }
-        public IEnumerator GetEnumerator() => ids.GetEnumerator();
+        public void Add(string id, params string[] stores) { }
+        public IEnumerator GetEnumerator() { yield break; }
     }
 
     public interface IPurchasingModule { }

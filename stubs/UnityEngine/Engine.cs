@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop: it plays the engine's part for the game's scripts
 // (lifecycle, frames, fixed steps, coroutines, scenes, instantiation, a simple physics step).
-// Not Unity API: the start (example/) and the tests drive it with RegisterScene, Frame, Run and Quit.
+// Not Unity API: the start (example/) and the tests drive it with RegisterScene, AddResource, Asset,
+// FindAny, objects, frameTime, Frame, Run and Quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,13 +19,12 @@ namespace UnityEngine
         internal int frame;
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
     public static class Time
     {
@@ -49,7 +49,6 @@ namespace UnityEngine
         static float fixedTime;
         static int frameCount;
         internal static string pendingScene, activeScene = "";
-        internal static int sceneIndex;
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
@@ -85,7 +84,7 @@ namespace UnityEngine
             }
             if (m == null) return null;
             ParameterInfo[] ps = m.GetParameters();
-            object[] args = ps.Length == 0 ? null : new[] { withArg ? Convert(arg, ps[0].ParameterType) : ps[0].DefaultValue is DBNull ? null : ps[0].DefaultValue };
+            object[] args = ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) };
             try { return m.Invoke(mb, args); }
             catch (TargetInvocationException e) { Debug.LogError(mb.GetType().Name + "." + name + ": " + e.InnerException); return null; }
         }
@@ -175,17 +174,9 @@ namespace UnityEngine
         static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
-            if (obj is Component c)
-            {
-                if (c is MonoBehaviour mb && Live(mb) && mb.awake) Message(mb, "OnDisable");
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-                return;
-            }
             var go = (GameObject)obj;
             GameObject[] tree = Tree(go, false).ToArray();
             if (go.activeInHierarchy) foreach (MonoBehaviour mb in Scripts(tree)) if (Live(mb) && mb.awake) Message(mb, "OnDisable");
-            foreach (MonoBehaviour mb in Scripts(tree)) if (mb.awake) Message(mb, "OnDestroy");
             go.transform.SetParent(null);
             foreach (GameObject g in tree)
             {
@@ -246,14 +237,13 @@ namespace UnityEngine
 
         internal static void LoadNow(string name)
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.transform.root.gameObject.keep).ToArray()) DestroyNow(go);
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep).ToArray()) DestroyNow(go);
             activeScene = name;
             int before = objects.Count;
             building = true;
             try { scenes[name](); } finally { building = false; }
             WakeAll(objects.Skip(before).ToArray());
-            foreach (MonoBehaviour mb in Scripts(objects.ToArray())) if (Live(mb)) Message(mb, "OnLevelWasLoaded", sceneIndex, true);
-            sceneIndex++;
+            foreach (MonoBehaviour mb in Scripts(objects.ToArray())) if (Live(mb)) Message(mb, "OnLevelWasLoaded");
         }
 
         /// <summary>One frame of the player loop.</summary>

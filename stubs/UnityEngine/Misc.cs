@@ -20,7 +20,7 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
-    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -75,7 +75,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool mute, isPlaying;
         public void Play() => isPlaying = true;
         public void PlayOneShot(AudioClip oneShot) { }
@@ -97,13 +96,12 @@ namespace UnityEngine
     // An axis-aligned box around the object's position; rotation and scale are not applied.
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal override bool Overlaps(Collider other)
         {
             if (!(other is BoxCollider b)) return false;
-            Vector3 d = transform.position + center - b.transform.position - b.center;
+            Vector3 d = transform.position - b.transform.position;
             return Math.Abs(d.x) * 2 < size.x + b.size.x && Math.Abs(d.y) * 2 < size.y + b.size.y && Math.Abs(d.z) * 2 < size.z + b.size.z;
         }
     }
@@ -136,14 +134,13 @@ namespace UnityEngine
             request = Task.Run(async () =>
             {
                 try { return await (await client.PostAsync(url, new FormUrlEncodedContent(form.fields))).Content.ReadAsStringAsync(); }
-                catch (Exception e) { error = e.Message; return ""; }
+                catch (Exception) { return ""; }
                 finally { Interlocked.Decrement(ref pending); }
             });
         }
 
         public bool isDone => request.IsCompleted;
         public string text => isDone ? request.Result : "";
-        public string error { get; private set; }
         public void Dispose() { }
     }
 }

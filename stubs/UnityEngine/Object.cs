@@ -22,10 +22,9 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, t);
-        public static void DontDestroyOnLoad(Object obj) => ((obj as Component)?.gameObject ?? (GameObject)obj).transform.root.gameObject.keep = true;
+        public static void DontDestroyOnLoad(Object obj) => ((GameObject)obj).keep = true;
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject copy = Engine.Clone(original as GameObject ?? ((Component)(Object)original).gameObject, out var map);
@@ -51,7 +50,6 @@ namespace UnityEngine
             this.name = name;
             Add(Array.IndexOf(types, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform());
             Engine.objects.Add(this);
-            foreach (Type t in types) if (t != typeof(RectTransform)) AddComponent(t);
         }
 
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -99,7 +97,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -126,7 +123,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public Transform root => parentTransform == null ? this : parentTransform.root;
 
         public void SetParent(Transform newParent)
         {
