@@ -139,6 +139,7 @@ public static class Scenes
         MapScrollRect meter = Add<MapScrollRect>("MeterMapSelector", canvas, 0, 600);
         meter.center = (RectTransform)Go("MeterCenter", meter.transform).transform;
         meter.panel = (RectTransform)Go("MeterPanel", meter.transform).transform;
+        meter.gameObject.AddComponent<ScrollRect>().content = meter.panel;
         meter._MapList = new Image[MeterMapCount];
         meter._mapStatsList = new MapStats[MeterMapCount];
         for (int i = 0; i < MeterMapCount; i++)
@@ -155,11 +156,13 @@ public static class Scenes
         meter.nextMeterTxt = Label("NextMeter", meter.transform);
         meter._startBtn = Add<Button>("MeterStartBtn", meter.transform);
         meter._lockBtn = Add<Image>("MeterLock", meter.transform);
+        Label("MeterLockText", meter._lockBtn.transform, "LOCKED");
 
         // Garage: thirty cars 50 apart; car 1 is the promo car, the last the coin car.
         ScrollRectSnap garage = Hidden(Go("Garage", canvas)).AddComponent<ScrollRectSnap>();
         garage.center = (RectTransform)Go("GarageCenter", garage.transform).transform;
         garage.panel = (RectTransform)Go("GaragePanel", garage.transform).transform;
+        garage.gameObject.AddComponent<ScrollRect>().content = garage.panel;
         garage.bttn = new Button[CarCount];
         garage.itemCarList = new ShopCarInformation[CarCount];
         for (int i = 0; i < CarCount; i++)
@@ -180,6 +183,7 @@ public static class Scenes
         garage.CountTxt = Label("CarCount", garage.transform);
         garage.PlayBtn = Add<Button>("PlayBtn", garage.transform);
         garage.LockBtn = Add<Image>("LockBtn", garage.transform);
+        Label("LockText", garage.LockBtn.transform, "LOCKED");
         garage.FBBtn = Add<Button>("FBBtn", garage.transform);
         garage.InAppBtn = Add<Button>("InAppBtn", garage.transform);
 

@@ -18,23 +18,18 @@ public class GarageTests
         Assert.Equal("Car 0", Text("CarName"));
         Assert.True(Shown("PlayBtn"));
 
-        var panel = Find<RectTransform>("GaragePanel");
-        Do("Garage StartDrag");
-        panel.anchoredPosition = new Vector2(-50, 0);
-        Engine.Run(0.04f);
+        Do("drag Garage -50");
         Assert.Equal("????", Text("CarName"));
         Assert.Equal("RARE", Text("CarType"));
         Assert.True(Shown("FBBtn"));
         Assert.True(Shown("LockBtn"));
         Assert.False(Shown("PlayBtn"));
 
-        panel.anchoredPosition = new Vector2(50, 0);
-        Engine.Run(0.04f);
+        Do("drag Garage 100");
         Assert.True(Shown("InAppBtn"));
         Assert.False(Shown("FBBtn"));
 
-        panel.anchoredPosition = new Vector2(-100, 0);
-        Engine.Run(0.04f);
+        Do("drag Garage -150");
         Assert.Equal("Car 2", Text("CarName"));
         Assert.True(Shown("PlayBtn"));
         Do("Garage GoPlay");

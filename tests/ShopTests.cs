@@ -13,6 +13,8 @@ public class ShopTests
         Assert.False(Shown("CoinsLoading"));
         Assert.Equal(0, (int)GameManager.Gold);
         Assert.Empty(StandInStore.pending);
+        Assert.StartsWith("Refused", Do("IapManager InappCallback roadstar_1"));
+        Assert.Equal(0, (int)GameManager.Gold);
 
         Do("IapManager RestorePurchases");
         Assert.False(Shown("CoinCarLoading"));

@@ -80,9 +80,7 @@ public class StageTests
         Assert.True(Shown("MeterStartBtn"));
         Assert.Equal(-150, Find<RectTransform>("MeterMap9").anchoredPosition.x);
 
-        Do("MeterMapSelector StartDrag");
-        panel.anchoredPosition = new Vector2(-740, 0);
-        Do("MeterMapSelector EndDrag");
+        Do("drag MeterMapSelector -740");
         Engine.Run(2);
         Assert.Equal(-750, panel.anchoredPosition.x, 0.5);
         Assert.Equal(1350, Find<RectTransform>("MeterMap9").anchoredPosition.x);

@@ -58,7 +58,8 @@ namespace UnityEngine
         /// <summary>Takes an object and its children out of the scene: a prefab that is never woken.</summary>
         public static T Asset<T>(T obj) where T : Object
         {
-            if (obj is GameObject go)
+            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null)
                 foreach (GameObject g in Tree(go, false)) { g.asset = true; objects.Remove(g); }
             return obj;
         }

@@ -191,5 +191,6 @@ namespace UnityEngine.UI
     public class ScrollRect : Behaviour
     {
         public Vector2 normalizedPosition;
+        public RectTransform content;
     }
 }
