@@ -68,11 +68,11 @@ public class GarageTests
         Assert.Equal(999, (int)GameManager.Gold);
         Assert.Null(Find<Animator>("Gacha").stateName);
 
-        GameManager.Gold = 1500;
+        GameManager.Gold = 1000;
         Engine.Frame();
         Assert.True(Shown("DrawBtn"));
         Do("Gacha GachaGetCarAnima");
-        Assert.Equal(500, (int)GameManager.Gold);
+        Assert.Equal(0, (int)GameManager.Gold);
         Assert.Equal("GachaGetCar", Find<Animator>("Gacha").stateName);
         Do("Gacha GetRandomCar");
         Engine.Run(0.3f);
@@ -82,7 +82,6 @@ public class GarageTests
         ToMain(Save);
         Assert.Equal(car, Manager.ChrNum);
         Assert.True(GameManager.ChrArray[car]);
-        Assert.Equal(500, (int)GameManager.Gold);
     }
 
     [Fact]

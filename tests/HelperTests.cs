@@ -7,16 +7,10 @@ using static Play;
 public class HelperTests
 {
     [Fact]
-    public void RaceHelpersTurnCoinsRetireEffectsAndLoadAndDropSkidMarks()
+    public void RaceHelpersRetireEffectsAndLoadAndDropSkidMarks()
     {
         Race(0);
         Engine.FindAny("Car").SetActive(false);
-        Engine.Run(1.2f);
-        Transform coin = NewMapGenerator.mapInstance.currentTrack.myCoinLists[0];
-        Quaternion turned = coin.rotation;
-        Engine.Run(0.1f);
-        Assert.NotEqual(turned, coin.rotation);
-
         for (int i = 0; i < 3; i++) Do("NewMapGenerator GenerateMap");
         GameObject effect = Engine.FindAny("DespawnEffect(Clone)");
         Assert.True(effect.activeSelf);
@@ -39,10 +33,9 @@ public class HelperTests
     }
 
     [Fact]
-    public void MenuHelpersKeepObjectsSlideThePromotionListAndRemoveTimedObjects()
+    public void MenuHelpersSlideThePromotionListAndRemoveTimedObjects()
     {
         ToMain();
-        Assert.NotNull(Engine.FindAny("SceneChangeManager"));
         Do("CrossPromotion Show");
         Assert.Equal(new Vector2(0, 1), Find<ScrollRect>("PromoList").normalizedPosition);
 

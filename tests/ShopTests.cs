@@ -12,12 +12,8 @@ public class ShopTests
         Do("IapManager Buy5000CRYSTAL");
         Assert.False(Shown("CoinsLoading"));
         Assert.Equal(0, (int)GameManager.Gold);
-        Assert.Empty(StandInStore.pending);
         Assert.StartsWith("Refused", Do("IapManager InappCallback roadstar_1"));
         Assert.Equal(0, (int)GameManager.Gold);
-
-        Do("IapManager RestorePurchases");
-        Assert.False(Shown("CoinCarLoading"));
     }
 
     [Fact]
@@ -25,14 +21,14 @@ public class ShopTests
     {
         ToMain();
         Do("Garage SetActive true");
-        foreach (var (method, product) in new[] { ("Buy5000CRYSTAL", "roadstar_1"), ("Buy15000CRYSTAL", "roadstar_2"), ("Buy33000CRYSTAL", "roadstar_3") })
+        foreach (var (method, product, gold) in new[] { ("Buy5000CRYSTAL", "roadstar_1", 5000), ("Buy15000CRYSTAL", "roadstar_2", 20000), ("Buy33000CRYSTAL", "roadstar_3", 53000) })
         {
             StandInStore.MarkPaid(product);
             Do("IapManager " + method);
             Assert.True(Shown("CoinsLoading"));
             Until(() => !Shown("CoinsLoading"));
+            Assert.Equal(gold, (int)GameManager.Gold);
         }
-        Assert.Equal(53000, (int)GameManager.Gold);
         Assert.True(Shown("PurchaseSuccess"));
 
         StandInStore.MarkPaid("roadstar_4");

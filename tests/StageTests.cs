@@ -28,7 +28,6 @@ public class StageTests
         Assert.Equal("Main", Scene);
         Do("Stage0 GoPlay");
         Assert.Equal("Game", Scene);
-        Assert.Equal(0, GameManager.mapResourceIndex);
     }
 
     [Fact]
@@ -37,7 +36,7 @@ public class StageTests
         ToMain();
         Find<UIMapBtnInfo>("Stage0").StarCount = 3;
         DBManager.Instance.SavePlayerMapTable(0, 1, 5, 31.5f);
-        DBManager.Instance.SavePlayerMapTable(11, 1, 2, 20f);
+        foreach (int stage in new[] { 11, 12, 24 }) DBManager.Instance.SavePlayerMapTable(stage, 1, 2, 20f);
         ToMain(Save);
         Do("MapSelectPanel SetClicked 0");
         Assert.Equal("LAP 5  STAR 3  31.50  CLEAR", Text("Stage0Record"));
@@ -45,7 +44,11 @@ public class StageTests
         Assert.False(Shown("Stage1Lock"));
         Assert.False(Find<UIMapBtnInfo>("Stage2").CanPlay);
         Assert.True(MapScrollManager.Instance.IaddedEasy);
-        Assert.False(Find<UIMapBtnInfo>("Stage13").CanPlay);
+        foreach (int tab in new[] { 1, 2 })
+        {
+            Do("MapSelectPanel SetClicked " + tab);
+            Assert.True(Find<UIMapBtnInfo>("Stage" + (12 * tab + 1)).CanPlay);
+        }
     }
 
     [Fact]

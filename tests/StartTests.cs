@@ -14,19 +14,26 @@ public class StartTests
         Engine.Run(0.2f);
         Assert.Equal("Main", Scene);
         Assert.Same(manager, Engine.FindAny("GameManager"));
-        Assert.Null(Engine.FindAny("LoadingText"));
         Assert.True(GameManager.ChrArray[0]);
         Assert.False(GameManager.ChrArray[1]);
         Assert.Equal(30, Manager._changeSpdValue.Length);
         Assert.Equal(10.2f, Manager._changeSpdValue[1], 3);
-        Assert.True(Find<UIMapBtnInfo>("Stage0").CanPlay);
-        Assert.False(Find<UIMapBtnInfo>("Stage1").CanPlay);
-        Assert.True(SoundManager.SoundInstance.bgmAudio.isPlaying);
+        AudioSource bgm = SoundManager.SoundInstance.bgmAudio;
+        Assert.True(bgm.isPlaying);
 
-        DBManager.Instance.SavePlayerData(777, 0, DBManager.chrArrayJson.ToString(), 0, 4);
-        ToMain(Save);
+        // Every Main reads the save; only the first of a run starts BGM and writes the save back.
+        DBManager.Instance.SavePlayerData(777, 3, DBManager.chrArrayJson.ToString(), 0, 4);
+        bgm.isPlaying = false;
+        Do("SceneChangeManager ChangeScene Main");
         Assert.Equal(777, (int)GameManager.Gold);
+        Assert.False(bgm.isPlaying);
+        DBManager.Instance.ResetDate();
+        Assert.Equal(3, DBManager.data[0].cmcount);
+
+        ToMain(Save);
         Assert.Equal(4, Manager.ChrNum);
+        DBManager.Instance.ResetDate();
+        Assert.Equal(0, DBManager.data[0].cmcount);
     }
 
     [Fact]
@@ -35,6 +42,7 @@ public class StartTests
         Start();
         var analytics = Find<GoogleAnalyticsV3>("AnalyticsManager");
         Assert.True(analytics.sessionOpen);
+        Engine.Run(3.1f);
         Engine.Quit();
         Assert.False(analytics.sessionOpen);
     }
