@@ -12,17 +12,9 @@ public class SocialPlatformManager : MonoBehaviour
         Instance = GetComponent<SocialPlatformManager>();
     }
 
-    // Reports how many of the 30 cars are owned.
+    // Reports the owned cars that the garage has just counted.
     public void CheckCarAchivement()
     {
-        int owned = 0;
-        for (int i = 0; i < GameManager.ChrArray.Length; i++)
-        {
-            if (GameManager.ChrArray[i])
-            {
-                owned++;
-            }
-        }
-        AchievementsClient.SetStepsAtLeast(carAchievementId, owned);
+        AchievementsClient.SetStepsAtLeast(carAchievementId, ScrollRectSnap.Instance.TotalCarCount);
     }
 }
