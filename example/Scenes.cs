@@ -39,12 +39,10 @@ public static class Scenes
         return label;
     }
 
-    static GameObject Keep(string name)
-    {
-        GameObject go = Go(name);
-        go.AddComponent<DonDestroyObject>();
-        return go;
-    }
+    // The managers kept across scenes sit under one root that DonDestroyObject keeps.
+    static Transform kept;
+
+    static GameObject Keep(string name) => Go(name, kept);
 
     static GameObject Hidden(GameObject go)
     {
@@ -54,6 +52,7 @@ public static class Scenes
 
     static void Loading()
     {
+        kept = Add<DonDestroyObject>("Managers").transform;
         GameObject gameManager = Keep("GameManager");
         gameManager.tag = "GameManager";
         gameManager.AddComponent<GameManager>();

@@ -21,6 +21,12 @@ public class ADSManager : MonoBehaviour {
         
 	void Awake () {
 
+        // A reloaded scene's second manager goes with its kept object, so it neither replaces the
+        // first nor subscribes to the ad events.
+        if (Instance != null)
+        {
+            return;
+        }
         Instance = this;
         IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
         // Only the Android key is passed to init.

@@ -5,7 +5,7 @@ public class AnalyticsManager : MonoBehaviour
 
 	public GoogleAnalyticsV3 googleAnalytics;
 
-	private bool Spawned;
+	private static bool Spawned;
 
 	void Awake()
 	{

@@ -51,7 +51,7 @@ public class DBManager:MonoBehaviour{
 
     public static List<carspeed> carspeeddatas;
 
-    bool created = false;
+    static bool created = false;
 
     int arrayIndex;
 
@@ -68,6 +68,7 @@ public class DBManager:MonoBehaviour{
         else
         {
             Destroy(this.gameObject);
+            return;
         }
         Instance = GetComponent<DBManager>();
         gameMng = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DonDestroyObject : MonoBehaviour {
 
-	private bool created = false;
+	private static bool created = false;
 
 	void Awake () {
 		if(!created) {

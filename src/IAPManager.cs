@@ -33,7 +33,7 @@ public class IapManager : MonoBehaviour, IStoreListener
     public const string GOOGLE_COIN_CAR = "roadstar_4";
 
     private Percent.Event.PercentTracker tracker = null;
-    private bool created = false;
+    private static bool created = false;
 
     private bool isCoinCar;
     private UnityEngine.UI.Text restoreTxt;
@@ -50,6 +50,7 @@ public class IapManager : MonoBehaviour, IStoreListener
         else
         {
             Destroy(this.gameObject);
+            return;
         }
 
         tracker = this.gameObject.AddComponent<Percent.Event.PercentTracker>();

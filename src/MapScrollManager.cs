@@ -138,18 +138,15 @@ public class MapScrollManager : MonoBehaviour {
                         switch (maptable[j].lod)
                         {
                             case 0:
-                                // The map id and lap time here are taken from playtable[j] while
-                                // the other fields use playtable[i], so these two fields come from
-                                // the row at the map's index.
-                                SetData(easyPanels[easynum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[j].mapid, maptable[j].name, playtable[j].laptime);
+                                SetData(easyPanels[easynum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[i].mapid, maptable[j].name, playtable[i].laptime);
                                 easynum++;
                                 break;
                             case 1:
-                                SetData(normalPanels[nornum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[j].mapid, maptable[j].name, playtable[j].laptime);
+                                SetData(normalPanels[nornum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[i].mapid, maptable[j].name, playtable[i].laptime);
                                 nornum++;
                                 break;
                             case 2:
-                                SetData(hardPanels[hardnum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[j].mapid, maptable[j].name, playtable[j].laptime);
+                                SetData(hardPanels[hardnum], playtable[i].record, playtable[i].starcount, playtable[i].canplay, playtable[i].clearmap, playtable[i].mapid, maptable[j].name, playtable[i].laptime);
                                 hardnum++;
                                 break;
                         }

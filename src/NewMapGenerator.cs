@@ -105,7 +105,7 @@ public class NewMapGenerator : MonoBehaviour
             if (beforebeforeTrack != null)
             {
                 beforebeforeTrack.OnTrackDeSpawn();
-                EZ_PoolManager.Spawn(despawnParticle.transform , beforeTrack.transform.position , Quaternion.identity);
+                EZ_PoolManager.Spawn(despawnParticle.transform , beforebeforeTrack.transform.position , Quaternion.identity);
             }
 
             // The piece being retired is handed over before beforebeforeTrack is shifted below.

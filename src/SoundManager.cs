@@ -13,7 +13,11 @@ public class SoundManager : MonoBehaviour
 
     void Awake()
     {
-        SoundInstance = GetComponent<SoundManager>();
+        // A reloaded scene's second manager goes with its kept object; the first one keeps playing.
+        if (SoundInstance == null)
+        {
+            SoundInstance = GetComponent<SoundManager>();
+        }
     }
 
     public void StartBGM()

@@ -67,10 +67,16 @@ public class _TrackEditor : Editor
 
 		if (GUILayout.Button("Update Coin Position"))
 		{
-			trackOpject.myCoinLists.Clear();
-			for (int i = 0; i < trackOpject.coinPositions.Length; i++)
+			foreach (_Track track in targets)
 			{
-				trackOpject.myCoinLists.Add(trackOpject.coinPositions[i]);
+				// Recorded for undo and marked dirty, so the rebuilt list is saved with the scene or prefab.
+				Undo.RecordObject(track, "Update Coin Position");
+				track.myCoinLists.Clear();
+				for (int i = 0; i < track.coinPositions.Length; i++)
+				{
+					track.myCoinLists.Add(track.coinPositions[i]);
+				}
+				EditorUtility.SetDirty(track);
 			}
 		}
 	}

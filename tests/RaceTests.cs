@@ -153,6 +153,23 @@ public class RaceTests
         Assert.Equal(2, Find<Percent.Event.PercentTracker>("ADSManager").seeAdsReward);
         ToMain(Save);
         Assert.Equal(gold + 100, (int)GameManager.Gold);
+
+        // After Loading again, one video still mutes the playing BGM, pays once and revives no one.
+        bgm = SoundManager.SoundInstance.bgmAudio;
+        Do("SceneChangeManager ChangeScene Loading");
+        Engine.Run(3.1f);
+        Do("MapSelectPanel SetClicked 0");
+        Do("Stage0 GoPlay");
+        Engine.Run(2);
+        Do("2_DeadPanel SetActive true");
+        gold = GameManager.Gold;
+        z = Car.transform.position.z;
+        Do("ADSManager ShowCoinVideo");
+        Assert.True(bgm.mute);
+        Until(() => Time.timeScale == 1);
+        Assert.False(bgm.mute);
+        Assert.Equal(gold + 100, (int)GameManager.Gold);
+        Assert.Equal(z, Car.transform.position.z);
     }
 
     [Fact]

@@ -28,6 +28,13 @@ public class StageTests
         Assert.Equal("Main", Scene);
         Do("Stage0 GoPlay");
         Assert.Equal("Game", Scene);
+
+        // Maps listed in another order: each panel takes its own map's row.
+        Start();
+        var maps = DBManager.Instance.mapdatas;
+        (maps[0], maps[1]) = (maps[1], maps[0]);
+        Engine.Run(3.1f);
+        Assert.Equal(1, Find<UIMapBtnInfo>("Stage0").id);
     }
 
     [Fact]

@@ -34,6 +34,17 @@ public class StartTests
         Assert.Equal(4, Manager.ChrNum);
         DBManager.Instance.ResetDate();
         Assert.Equal(0, DBManager.data[0].cmcount);
+
+        // Loading again keeps the first of each kept manager.
+        DBManager db = DBManager.Instance;
+        IapManager iap = IapManager.Instance;
+        Do("SceneChangeManager ChangeScene Loading");
+        Engine.Run(3.1f);
+        Assert.Equal("Main", Scene);
+        foreach (string name in new[] { "Managers", "DBManager", "IapManager", "AnalyticsManager" })
+            Assert.Single(Engine.objects, g => g.name == name);
+        Assert.Same(db, DBManager.Instance);
+        Assert.Same(iap, IapManager.Instance);
     }
 
     [Fact]
