@@ -53,13 +53,6 @@ public class _Track : MonoBehaviour
 [CanEditMultipleObjects]
 public class _TrackEditor : Editor
 {
-	private _Track trackOpject;
-
-	private void OnEnable()
-	{
-		trackOpject = target as _Track;
-	}
-
 	public override void OnInspectorGUI() // 커스텀한 인스펙터 창을 그리는 함수
 	{
 		serializedObject.Update(); // 직렬화된 객체의 갱신(Inspector 창 갱신)
