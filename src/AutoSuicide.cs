@@ -7,10 +7,10 @@ public class AutoSuicide : MonoBehaviour {
 	void OnSpawned () {
 	
 		// EZ Pooling calls OnSpawned on each spawn, so every reuse restarts the timer.
-		StartCoroutine (imout ());
+		StartCoroutine (despawnCoroutine ());
 	}
 
-	IEnumerator imout()
+	IEnumerator despawnCoroutine()
 	{
 		yield return new WaitForSeconds (deadTime);
 

@@ -76,7 +76,7 @@ public class DBManager:MonoBehaviour{
 
     /// <summary>
     /// On every Main load, reloads all tables into the statics and GameManager. On the first load
-    /// of a session (igotit false) it also starts BGM and writes the loaded gold, car list and
+    /// of a session (firstMainLoaded false) it also starts BGM and writes the loaded gold, car list and
     /// current car back.
     /// </summary>
     public void OnLevelWasLoaded()
@@ -87,12 +87,12 @@ public class DBManager:MonoBehaviour{
             _MapSelectPanel = GameObject.Find("MapSelectPanel").GetComponent<MapScrollManager>();
             _MapSelectPanel.gameObject.GetComponent<MapScrollManager>().SetDeactive();
             LoadData();
-            if (!GameManager.igotit)
+            if (!GameManager.firstMainLoaded)
             {
                 LoadData();
                 SoundManager.SoundInstance.StartBGM();
 
-                GameManager.igotit = true;
+                GameManager.firstMainLoaded = true;
                 // cmCount and admobcount are always written as 0.
                 SavePlayerData((int)GameManager.Gold, 0, chrArrayJson.ToString(), 0, gameMng.ChrNum);
             }
@@ -136,21 +136,21 @@ public class DBManager:MonoBehaviour{
             gameMng._changeDriftFactorBonus[j] = carspeeddatas[j].driftfactor;
         }
         _MapSelectPanel.GetDataOnDB(playtabledatas, mapdatas, playtabledatas2);
-        IapManager.Instance.Iniiitt();
+        IapManager.Instance.Init();
 
     }
 
     public void SavePlayerData(int Gold, int cmCount, string chrArray, int admobcount, int chrNum)
     {
         // Always updates rowid 1, so that row must already exist; UPDATE inserts nothing.
-        string insertQuery = "UPDATE data SET gold = ?, cmcount = ?, chrarray = ?, admobcount = ?, currentchr = ? WHERE  rowid = ?";
-        dbManager.Execute(insertQuery, Gold, cmCount, chrArray, admobcount, chrNum, 1);
+        string updateQuery = "UPDATE data SET gold = ?, cmcount = ?, chrarray = ?, admobcount = ?, currentchr = ? WHERE  rowid = ?";
+        dbManager.Execute(updateQuery, Gold, cmCount, chrArray, admobcount, chrNum, 1);
     }
 
-    public void SavePlayerMapTable(int idnum, int clearmaap, int highlap, float bestLapTime)
+    public void SavePlayerMapTable(int idnum, int clearMap, int highlap, float bestLapTime)
     {
         // Track indices up to 34 live in playtable, and higher ones in playtable2 at idnum minus
-        // GameManager.howmanyminus. The star count always comes from MapScrollManager at idnum,
+        // GameManager.playtable2Offset. The star count always comes from MapScrollManager at idnum,
         // and canplay is copied unchanged.
         if (idnum <= 34)
         {
@@ -160,7 +160,7 @@ public class DBManager:MonoBehaviour{
                 mapid = playtabledatas[idnum].mapid,
                 record = highlap,
                 canplay = playtabledatas[idnum].canplay,
-                clearmap = clearmaap,
+                clearmap = clearMap,
 				starcount = MapScrollManager.Instance.mapListArrays [idnum].StarCount,
                 laptime = bestLapTime
             };
@@ -170,11 +170,11 @@ public class DBManager:MonoBehaviour{
         {
             playtable2 newMap = new playtable2()
             {
-                id = playtabledatas2[idnum - GameManager.howmanyminus].id,
-                mapid = playtabledatas2[idnum - GameManager.howmanyminus].mapid,
+                id = playtabledatas2[idnum - GameManager.playtable2Offset].id,
+                mapid = playtabledatas2[idnum - GameManager.playtable2Offset].mapid,
                 record = highlap,
-                canplay = playtabledatas2[idnum - GameManager.howmanyminus].canplay,
-                clearmap = clearmaap,
+                canplay = playtabledatas2[idnum - GameManager.playtable2Offset].canplay,
+                clearmap = clearMap,
 				starcount = MapScrollManager.Instance.mapListArrays [idnum].StarCount,
                 laptime = bestLapTime
             };

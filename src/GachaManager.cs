@@ -51,9 +51,9 @@ public class GachaManager : MonoBehaviour {
     }
     public void GetRandomCar()
     {
-        StartCoroutine(getaag());
+        StartCoroutine(getRandomCarCoroutine());
     }
-    IEnumerator getaag()
+    IEnumerator getRandomCarCoroutine()
     {
         // Unity's int Range excludes the max, so this picks from index 2 to Length-2; with 5 cars
         // that means indices 2, 3 or 4, never the first two or the last.

@@ -11,9 +11,9 @@ public class GameManager : MonoBehaviour
     public static ObscuredInt Gold;
     public static bool[] ChrArray = new bool[30];
     public static bool isCoinCarMode;
-    public static bool igotit;
+    public static bool firstMainLoaded;
     // Stage indices from 35 on live in playtable2 at index minus this offset.
-    public static int howmanyminus = 35;
+    public static int playtable2Offset = 35;
     public static int mapResourceIndex;
     public static int skyboxIndex;
     public static int LabCount;

@@ -61,7 +61,7 @@ public class IapManager : MonoBehaviour, IStoreListener
     /// Called after every data load in the Main scene; does nothing once the store controller
     /// exists.
     /// </summary>
-    public void Iniiitt()
+    public void Init()
     {
         if (m_StoreController == null)
         {
@@ -290,15 +290,15 @@ public class IapManager : MonoBehaviour, IStoreListener
     /// <summary>
     /// The panel chosen comes from the last Buy call, not from the product being processed.
     /// </summary>
-    public void SetPurchaseLoading(bool tru)
+    public void SetPurchaseLoading(bool loading)
     {
         if (isCoinCar)
         {
-            _UIManager.Instance.InappCallBackCoinCar(tru);
+            _UIManager.Instance.InappCallBackCoinCar(loading);
         }
         else
         {
-            _UIManager.Instance.InappCallBackCoins(tru);
+            _UIManager.Instance.InappCallBackCoins(loading);
         }
     }
 

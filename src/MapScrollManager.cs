@@ -28,7 +28,7 @@ public class MapScrollManager : MonoBehaviour {
     public bool IaddedNormal;
     public bool IaddedHard;
 
-    static MapScrollManager mapIsntanc { get { return Instance; } }
+    static MapScrollManager MapInstance { get { return Instance; } }
     // Use this for initialization
    
 

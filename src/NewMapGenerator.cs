@@ -37,7 +37,7 @@ public class NewMapGenerator : MonoBehaviour
 
 
 
-    private int spnum;
+    private int spawnAngle;
     Quaternion spawnRot;
     private void Start()
     {
@@ -85,20 +85,20 @@ public class NewMapGenerator : MonoBehaviour
             switch ((int)currentTrack.myRotValue)
             {
                 case 0:
-                    spnum = 0;
+                    spawnAngle = 0;
                     break;
                 case 1:
-                    spnum += 90;
+                    spawnAngle += 90;
                     break;
                 case 2:
-                    spnum -= 90;
+                    spawnAngle -= 90;
                     break;
                 case 3:
-                    spnum += 180;
+                    spawnAngle += 180;
                     break;
 
             }
-            spawnRot = Quaternion.Euler(0, spnum, 0);
+            spawnRot = Quaternion.Euler(0, spawnAngle, 0);
             result = Instantiate(currentMapObj, currentTrack._endAttachPoint.transform.position, spawnRot);
             // Only the piece two steps back is retired, so the current piece and the one before it
             // always stay in the scene.
@@ -134,14 +134,14 @@ public class NewMapGenerator : MonoBehaviour
         // piece is placed.
         yield return new WaitForSeconds(1);
         for (int i = 0; i < spawnPositions.Length; i++) {
-            Transform aa = EZ_PoolManager.Spawn(coin.transform, spawnPositions[i].transform.position, Quaternion.identity);
+            Transform spawnedCoin = EZ_PoolManager.Spawn(coin.transform, spawnPositions[i].transform.position, Quaternion.identity);
             yield return null;
            // isListed keeps a pooled coin from being added to a list twice when the pool reuses
            // it.
-           if(!aa.gameObject.GetComponent<Coin>().isListed)
+           if(!spawnedCoin.gameObject.GetComponent<Coin>().isListed)
             {
-                currentTrack.myCoinLists.Add(aa.gameObject.transform);
-                aa.GetComponent<Coin>().isListed = true;
+                currentTrack.myCoinLists.Add(spawnedCoin.gameObject.transform);
+                spawnedCoin.GetComponent<Coin>().isListed = true;
             }
 
         }

@@ -267,10 +267,10 @@ public class ScrollRectSnap : MonoBehaviour
 
     public void WinFBCar()
     {
-        StartCoroutine(getaag());
+        StartCoroutine(winFBCarCoroutine());
     }
 
-    System.Collections.IEnumerator getaag()
+    System.Collections.IEnumerator winFBCarCoroutine()
     {
         SoundManager.SoundInstance.ButtonRinging();
         Application.OpenURL("https://www.facebook.com/examplestudio/");

@@ -1,7 +1,7 @@
 using SimpleSQL;
 
 /// <summary>
-/// Stage record row of the second database, for stages from GameManager.howmanyminus on; laid out
+/// Stage record row of the second database, for stages from GameManager.playtable2Offset on; laid out
 /// as playtable.
 /// </summary>
 public struct playtable2
