@@ -85,7 +85,7 @@ public class DBManager:MonoBehaviour{
         {
             //맵 스크롤
             _MapSelectPanel = GameObject.Find("MapSelectPanel").GetComponent<MapScrollManager>();
-            _MapSelectPanel.gameObject.GetComponent<MapScrollManager>().SetDeactive();
+            _MapSelectPanel.SetDeactive();
             LoadData();
             if (!GameManager.firstMainLoaded)
             {
@@ -94,7 +94,7 @@ public class DBManager:MonoBehaviour{
 
                 GameManager.firstMainLoaded = true;
                 // cmCount and admobcount are always written as 0.
-                SavePlayerData((int)GameManager.Gold, 0, chrArrayJson.ToString(), 0, gameMng.ChrNum);
+                SavePlayerData(GameManager.Gold, 0, chrArrayJson.ToString(), 0, gameMng.ChrNum);
             }
             else
             {
@@ -122,7 +122,7 @@ public class DBManager:MonoBehaviour{
         gameMng._changeDriftFactorBonus = new float[carspeeddatas.Count];
 
         gameMng.ChrNum = data[0].currentchr;
-        GameManager.Gold = (int)data[0].gold;
+        GameManager.Gold = data[0].gold;
         chrArrayJson = JSONObject.Parse(data[0].chrarray);
         for (int i = 0; i < 30; i++)
         {

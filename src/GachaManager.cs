@@ -13,7 +13,7 @@ public class GachaManager : MonoBehaviour {
     //새로구입한 차량, name, unique
     public GameManager _GameMng;
     public Transform[] NewCarArrays;
-    Vector3 newPos = new Vector3(0, -0, -250);
+    Vector3 newPos = new Vector3(0, 0, -250);
     public Text NameTxt;
     public Text UniqueTxt;
     public GameObject parent;
@@ -35,7 +35,7 @@ public class GachaManager : MonoBehaviour {
     {
         // The draw button shows only while gold is at least 1000, matching the price taken in
         // GachaGetCarAnima.
-        if ((int)GameManager.Gold >= 1000)
+        if (GameManager.Gold >= 1000)
         {
             btn.gameObject.SetActive(true);
         }
@@ -77,7 +77,7 @@ public class GachaManager : MonoBehaviour {
 
         _GameMng.ChrNum = ran;
         // The gold value passed here is the balance after GachaGetCarAnima took 1000.
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
         yield return new WaitForSeconds(0.1f);
         json = null;
 
@@ -92,7 +92,7 @@ public class GachaManager : MonoBehaviour {
 
     public void InstantiateBody()
     {
-        Transform body = Instantiate(NewCarArrays[ran].gameObject.transform, parent.transform.position, Quaternion.identity) as Transform;
+        Transform body = Instantiate(NewCarArrays[ran].gameObject.transform, parent.transform.position, Quaternion.identity);
         body.gameObject.transform.parent = parent.gameObject.transform;
         // The body goes on layer 10 and gets a fixed local offset and scale under parent.
         body.gameObject.layer = 10;
@@ -119,7 +119,7 @@ public class GachaManager : MonoBehaviour {
     {
         // Payment happens here, before the animation plays; with under 1000 gold nothing is taken
         // and no animation plays.
-        if ((int)GameManager.Gold >= 1000) {
+        if (GameManager.Gold >= 1000) {
             GameManager.Gold -= 1000;
             SoundManager.SoundInstance.UseCoin();
         }

@@ -34,7 +34,7 @@ public class MainBodySpawnManager : MonoBehaviour
 			Destroy (currentBody.gameObject);
 		}
 
-		Transform newBody = (Transform)Instantiate(mainBodys[_GameMng.ChrNum].gameObject.transform, parent.gameObject.transform.position, Quaternion.identity); //다음 바디 가져오기
+		Transform newBody = Instantiate(mainBodys[_GameMng.ChrNum].gameObject.transform, parent.gameObject.transform.position, Quaternion.identity); //다음 바디 가져오기
 		// Parented first so that the local position (0,0,-250) and scale of 60 are relative to
 		// parent.
 		newBody.gameObject.transform.parent = parent.gameObject.transform;

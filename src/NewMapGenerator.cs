@@ -43,7 +43,7 @@ public class NewMapGenerator : MonoBehaviour
     {
         Instance = GetComponent<NewMapGenerator>();
         currentMapObj = Resources.Load("Track/TrackNum" + GameManager.mapResourceIndex) as GameObject;
-        currentMapObj.layer = 8;
+        currentMapObj.layer = Enums.LAYER_GROUND;
 
         if (GameManager.mapResourceIndex == 0)
         {

@@ -74,7 +74,7 @@ public class ScrollRectSnap : MonoBehaviour
         //main화면으로 가기버튼
         _GameMng.ChrNum = (int)currentCar.myvalu;
         // Persists the selected car together with the current gold and the owned-car JSON.
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
     }
     void OnDisable()
     {
@@ -270,7 +270,7 @@ public class ScrollRectSnap : MonoBehaviour
         StartCoroutine(winFBCarCoroutine());
     }
 
-    System.Collections.IEnumerator winFBCarCoroutine()
+    IEnumerator winFBCarCoroutine()
     {
         SoundManager.SoundInstance.ButtonRinging();
         Application.OpenURL("https://www.facebook.com/examplestudio/");
@@ -287,7 +287,7 @@ public class ScrollRectSnap : MonoBehaviour
 
         DBManager.chrArrayJson.Clear();
         DBManager.chrArrayJson = json;
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
         itemCarList[1].isBought = true;
         itemCarList[1].SetVisible();
         json = null;
@@ -310,7 +310,7 @@ public class ScrollRectSnap : MonoBehaviour
         }
         DBManager.chrArrayJson.Clear();
         DBManager.chrArrayJson = json;
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
         InAppBtn.gameObject.SetActive(false);
         itemCarList[GameManager.ChrArray.Length - 1].isBought = true;
         itemCarList[GameManager.ChrArray.Length - 1].SetVisible();
@@ -323,6 +323,6 @@ public class ScrollRectSnap : MonoBehaviour
     {
         GameManager.ChrArray[num] = true;
         DBManager.chrArrayJson.Add("chr" + num, true);
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, _GameMng.ChrNum);
     }
 }

@@ -22,7 +22,7 @@ public class _UIObjects : MonoBehaviour
     {
         GameManager.Gold += adsRewardGold;
         int chrNum = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().ChrNum;
-        DBManager.Instance.SavePlayerData((int)GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, chrNum);
+        DBManager.Instance.SavePlayerData(GameManager.Gold, 0, DBManager.chrArrayJson.ToString(), 0, chrNum);
     }
 
     public void ShowTutorial()
